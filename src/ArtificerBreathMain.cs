@@ -51,7 +51,7 @@ namespace ArtificerBreath
             {
                 // Registered after orig so the options page is bound once the game's own mod init
                 // has run.
-                MachineConnector.SetRegisteredOI(PLUGIN_GUID, (OptionInterface)options);
+                MachineConnector.SetRegisteredOI(PLUGIN_GUID, options);
             }
             catch (Exception ex)
             {
