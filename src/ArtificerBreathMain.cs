@@ -29,7 +29,7 @@ namespace ArtificerBreath
         {
             try
             {
-                options = new ArtificerBreathOptions(this, base.Logger);
+                options = new ArtificerBreathOptions(this, Logger);
             }
             catch (Exception ex)
             {
@@ -45,7 +45,7 @@ namespace ArtificerBreath
         }
         private void OnModsInit(On.RainWorld.orig_OnModsInit orig, RainWorld self)
         {
-            orig.Invoke(self);
+            orig(self);
 
             try
             {
