@@ -18,14 +18,14 @@ namespace ArtificerBreath
 
         public override void Initialize()
         {
-            OpTab val = new(this, "Options");
+            OpTab tab = new(this, "Options");
 
             Tabs = new OpTab[]
             {
-                val
+                tab
             };
 
-            val.AddItems(
+            tab.AddItems(
             new OpLabel(new Vector2(150f, 530f), new Vector2(300f, 30f), "Artificer Breath Options", bigText: true),
             new OpLabel(70f, 402f, "Bubble Grass burns", false),
             new OpCheckBox(bubbleGrassBurn, 40f, 400f)
